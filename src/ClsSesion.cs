@@ -1,0 +1,7 @@
+namespace Sydanix
+{
+    public class ClsSesion : ClsDbSupport
+    {
+        public ClsSesion() : base() { }
+    }
+}
