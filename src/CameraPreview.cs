@@ -3,6 +3,8 @@ using Xamarin.Forms;
 
 namespace Sydanix
 {
+    public enum CameraOptions { Rear }
+
     public class CameraPreview : View
     {
         public CameraOptions Camera

@@ -6,7 +6,6 @@
  * to the UI thread, which updates the label and, at the end, reloads the count, removes the
  * overlay and shows a summary.
  */
-using Sydanix.Droid.CustomControls;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -63,7 +62,7 @@ namespace Sydanix
             ClsDepto d = new ClsDepto();
             // This needs lblConteo to exist already. It uses a separate ClsDepto rather than
             // deptoEnvia and shows only how many records the list holds.
-            List<ClsDepto> dList = d.pendientesPorEnviar();
+            List<ClsDepto> dList = (List<ClsDepto>)d.pendientesPorEnviar();
 
             lblConteo.Text = string.Format("{0} lecturas", dList.Count);
             lblConteo.HorizontalTextAlignment = TextAlignment.Center;

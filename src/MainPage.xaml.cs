@@ -1,4 +1,3 @@
-using Plugin.DeviceMotion;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -110,11 +109,11 @@ namespace Sydanix
                     removeActivityIndicator();
                     if (resp)
                     {
-                        DisplayAlert("Alerta", oSup.ErrorDesc, "OK");
+                        DisplayAlert("Éxito", oSup.ErrorDesc, "OK");
                     }
                     else
                     {
-                        DisplayAlert("Éxito", oSup.ErrorDesc, "OK");
+                        DisplayAlert("Alerta", oSup.ErrorDesc, "OK");
                     }
                 });
             });

@@ -1,9 +1,6 @@
-using Android.Content;
-using Android.Util;
 using Sydanix.Droid;
 using System;
 using Xamarin.Forms;
-using Xamarin.Forms.Platform.Android;
 using static Sydanix.ricAutoComplete;
 
 namespace Sydanix
@@ -25,8 +22,8 @@ namespace Sydanix
                 this.SearchBackgroundColor = Color.FromHex("#cce6f3ff");
                 this.SuggestionBackgroundColor = Color.FromHex("#cce6f3ff");
 
-                // The search runs before the text change is applied and the template is set after
-                // it, so suggestions are computed from the text as it was when the change started.
+                // The search runs once Text holds the new text, before the list shows the
+                // suggestions, and the template is set after it.
                 this.Before_TextChanged += RicAutoComplete_TextChanged;
                 this.TextChanged += RicAutoComplete_TextChanged1;
                 this.FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label));
