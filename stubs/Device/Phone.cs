@@ -22,9 +22,9 @@ namespace Sydanix.Device
         private readonly List<object> targets = new List<object>();
 
         /// <summary>How long the main thread must stay idle before the screen is shown.</summary>
-        public TimeSpan Quiet { get; set; } = TimeSpan.FromSeconds(1);
+        private static readonly TimeSpan Quiet = TimeSpan.FromSeconds(1);
 
-        public App App { get; private set; }
+        private App App;
 
         /// <param name="folder">The phone's own storage, whose Documents is the app's personal folder.</param>
         public Phone(string folder)
