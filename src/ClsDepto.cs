@@ -111,12 +111,12 @@ namespace Sydanix
                             OnDeptoEnviado(enviadoOk, pendientes.Count);
                     }
                 }
-                catch { }
+                catch (Exception ex) { SetError(ex, "No fue posible enviar la lectura."); }
             }
 
             if (OnDeptoEnvioTerminado != null)
                 OnDeptoEnvioTerminado(enviadoOk, pendientes.Count);
-            return true;
+            return enviadoOk == pendientes.Count;
         }
 
         public bool Mle_Imagen_Ruta_Delete()

@@ -41,11 +41,11 @@ namespace Sydanix
         internal bool validaAcceso()
         {
             Sentencia = string.Format("SELECT COUNT(*) FROM {0} WHERE Usu_Alias = '{1}' AND Usu_Contraseña = '{2}'",
-                Tabla, SqlTexto(this.Usu_Alias), this.Usu_Contraseña.DoubleHashString());
+                Tabla, SqlTexto(this.Usu_Alias), SqlTexto(this.Usu_Contraseña));
             if (GetDato<Int32>() > 0)
             {
                 Sentencia = string.Format("SELECT * FROM {0} WHERE Usu_Alias = '{1}' AND Usu_Contraseña = '{2}'",
-                    Tabla, SqlTexto(this.Usu_Alias), this.Usu_Contraseña.DoubleHashString());
+                    Tabla, SqlTexto(this.Usu_Alias), SqlTexto(this.Usu_Contraseña));
                 using (ClsDbSupport o = new ClsDbSupport())
                 {
                     this.lstUsusarioConcatenado = o.GetListDb<ClsUsuario>(Sentencia);

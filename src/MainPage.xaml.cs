@@ -16,6 +16,9 @@ namespace Sydanix
             InitializeComponent();
 
             oSup = new ClsDbSupport();
+            oSup.OnEdificioProcesado += OSup_OnEdificioProcesado;
+            oSup.OnDeptoProcesado += OSup_OnDeptoProcesado;
+            oSup.OnObteniendoInfo += OSup_OnObteniendoInfo;
             var activity = (Android.App.Activity)Xamarin.Forms.Forms.Context;
             activity.Window.AddFlags(Android.Views.WindowManagerFlags.Fullscreen);
             txtUsr.Completed += (s, e) =>
@@ -28,15 +31,14 @@ namespace Sydanix
             {
                 oClsUsuarioFirmado = oClsUsuarioFirmado.GetFirst();
                 txtUsr.Text = oClsUsuarioFirmado.Usu_Alias;
-                txtPwd.Text = oClsUsuarioFirmado.Usu_Contraseña;
-                Login_Try();
+                Login_Try(oClsUsuarioFirmado.Usu_Contraseña);
             }
         }
         private void BtnEntrar_Clicked(object sender, EventArgs e)
         {
             Login_Try();
         }
-        private void Login_Try()
+        private void Login_Try(string contraseñaCifrada = null)
         {
             if (!oSup.ExistenUsuarios())
             {
@@ -48,14 +50,14 @@ namespace Sydanix
                 DisplayAlert("Alerta", "Debe indicar su nombre de usuario.", "OK");
                 return;
             }
-            if (string.IsNullOrWhiteSpace(txtPwd.Text))
+            if (contraseñaCifrada == null && string.IsNullOrWhiteSpace(txtPwd.Text))
             {
                 DisplayAlert("Alerta", "Debe indicar su contraseña.", "OK");
                 return;
             }
-            validaAcceso();
+            validaAcceso(contraseñaCifrada ?? txtPwd.Text.DoubleHashString());
         }
-        private void validaAcceso()
+        private void validaAcceso(string contraseñaCifrada)
         {
             fixActivityIndicator("Validando Datos.");
             Task.Run(() =>
@@ -63,7 +65,7 @@ namespace Sydanix
 
                 ClsUsuario oUsu = new ClsUsuario();
                 oUsu.Usu_Alias = txtUsr.Text;
-                oUsu.Usu_Contraseña = txtPwd.Text;
+                oUsu.Usu_Contraseña = contraseñaCifrada;
                 var resp = oUsu.validaAcceso();
                 Device.BeginInvokeOnMainThread(() =>
                 {
@@ -98,9 +100,6 @@ namespace Sydanix
             btnSincronizarBD.IsEnabled = false;
             Task.Run(() =>
             {
-                oSup.OnEdificioProcesado += OSup_OnEdificioProcesado;
-                oSup.OnDeptoProcesado += OSup_OnDeptoProcesado;
-                oSup.OnObteniendoInfo += OSup_OnObteniendoInfo;
                 var resp = oSup.actualizaBD();
                 Device.BeginInvokeOnMainThread(() =>
                 {

@@ -14,7 +14,7 @@ namespace Sydanix
 
         public bool enviaLectura()
         {
-            if (depto.Mle_Lectura_Actual <= 0 && string.IsNullOrWhiteSpace(depto.Mle_Imagen_Ruta))
+            if (string.IsNullOrWhiteSpace(depto.Mle_Imagen_Ruta))
                 return SetError(1, "El Departamento no tiene una nueva lectura para enviar.");
             using (Sydanix.Droid.wsSydanix.wsSydanix alfalib = new Sydanix.Droid.wsSydanix.wsSydanix())
             {

@@ -21,7 +21,9 @@ namespace Sydanix.Tests
         {
             using var t = new TestPhone();
             Assert.Contains("=== Captura de Lecturas ===", t.SignIn());
-            Assert.Equal("lector", new ClsUsuarioFirmado().GetFirst().Usu_Alias);
+            ClsUsuarioFirmado firmado = new ClsUsuarioFirmado().GetFirst();
+            Assert.Equal("lector", firmado.Usu_Alias);
+            Assert.Equal("sydanix".DoubleHashString(), firmado.Usu_Contraseña);
             Assert.Contains("=== Captura de Lecturas ===", t.Restart());
         }
 

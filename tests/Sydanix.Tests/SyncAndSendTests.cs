@@ -43,6 +43,10 @@ namespace Sydanix.Tests
             Assert.Contains("Finalizado. Enviados 0 de 1", screen);
             Assert.Contains("1 lecturas", screen);
             Assert.True(File.Exists(TestPhone.Depto(302).Mle_Imagen_Ruta));
+            // A reading with no photo is refused before anything is read or sent.
+            var sinFoto = new clsLectura_Envia(new ClsDepto { ID_Depto = 301, Mle_Lectura_Actual = 5 });
+            Assert.False(sinFoto.enviaLectura());
+            Assert.Equal("El Departamento no tiene una nueva lectura para enviar.", sinFoto.ErrorDesc);
         }
     }
 }
