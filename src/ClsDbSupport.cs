@@ -129,13 +129,13 @@ namespace Sydanix
             string[] list = null;
             if (OnObteniendoInfo != null)
                 OnObteniendoInfo("Obteniendo información de Usuarios...");
-            using (Sydanix.Droid.wsSydanix.wsSydanix algalibret = new Sydanix.Droid.wsSydanix.wsSydanix())
+            using (Sydanix.Droid.wsSydanix.wsSydanix ws = new Sydanix.Droid.wsSydanix.wsSydanix())
             {
-                list = algalibret.Usuarios_Listado();
+                list = ws.Usuarios_Listado();
             }
-            foreach (var depData in list)
+            foreach (var usuData in list)
             {
-                using (ClsUsuario data = Newtonsoft.Json.JsonConvert.DeserializeObject<ClsUsuario>(depData))
+                using (ClsUsuario data = Newtonsoft.Json.JsonConvert.DeserializeObject<ClsUsuario>(usuData))
                 {
                     if (!Usuario_Update(data))
                         return false;
@@ -149,14 +149,14 @@ namespace Sydanix
             string[] list = null;
             if (OnObteniendoInfo != null)
                 OnObteniendoInfo("Obteniendo información de Edificios...");
-            using (Sydanix.Droid.wsSydanix.wsSydanix algalibret = new Sydanix.Droid.wsSydanix.wsSydanix())
+            using (Sydanix.Droid.wsSydanix.wsSydanix ws = new Sydanix.Droid.wsSydanix.wsSydanix())
             {
-                list = algalibret.Edificio_Listado();
+                list = ws.Edificio_Listado();
             }
             int procesados = 0;
-            foreach (var depData in list)
+            foreach (var edfData in list)
             {
-                using (ClsEdificio data = Newtonsoft.Json.JsonConvert.DeserializeObject<ClsEdificio>(depData))
+                using (ClsEdificio data = Newtonsoft.Json.JsonConvert.DeserializeObject<ClsEdificio>(edfData))
                 {
                     if (!Edificio_Update(data))
                         return false;
@@ -173,9 +173,9 @@ namespace Sydanix
             string[] list = null;
             if (OnObteniendoInfo != null)
                 OnObteniendoInfo("Obteniendo información de Departamentos...");
-            using (Sydanix.Droid.wsSydanix.wsSydanix algalibret = new Sydanix.Droid.wsSydanix.wsSydanix())
+            using (Sydanix.Droid.wsSydanix.wsSydanix ws = new Sydanix.Droid.wsSydanix.wsSydanix())
             {
-                list = algalibret.Depto_Listado();
+                list = ws.Depto_Listado();
             }
             int procesados = 0;
             foreach (var depData in list)

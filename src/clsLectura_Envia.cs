@@ -16,9 +16,9 @@ namespace Sydanix
         {
             if (string.IsNullOrWhiteSpace(depto.Mle_Imagen_Ruta))
                 return SetError(1, "El Departamento no tiene una nueva lectura para enviar.");
-            using (Sydanix.Droid.wsSydanix.wsSydanix alfalib = new Sydanix.Droid.wsSydanix.wsSydanix())
+            using (Sydanix.Droid.wsSydanix.wsSydanix ws = new Sydanix.Droid.wsSydanix.wsSydanix())
             {
-                var result = alfalib.Depto_Lectura(depto.ID_Depto, depto.ID_Edificio, depto.Mle_Fecha_Lectura_Actual,
+                var result = ws.Depto_Lectura(depto.ID_Depto, depto.ID_Edificio, depto.Mle_Fecha_Lectura_Actual,
                         depto.Mle_Lectura_Actual, ClsDbSupport.ID_Usuario_Autenticado, File.ReadAllBytes(depto.Mle_Imagen_Ruta), depto.Mle_Imagen_Ruta);
                 foreach (var item in result)
                 {
