@@ -24,8 +24,8 @@ namespace Sydanix
 
                 // The search runs once Text holds the new text, before the list shows the
                 // suggestions, and the template is set after it.
-                this.Before_TextChanged += RicAutoComplete_TextChanged;
-                this.TextChanged += RicAutoComplete_TextChanged1;
+                this.Before_TextChanged += RicAutoComplete_Before_TextChanged;
+                this.TextChanged += RicAutoComplete_TextChanged;
                 this.FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label));
                 this._entText.FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label));
                 // Platforms other than iOS and Android keep the default font family.
@@ -45,14 +45,14 @@ namespace Sydanix
             }
         }
         /// <summary>Incluyo el Data Template de las sugerencias</summary>
-        private void RicAutoComplete_TextChanged1(object sender, TextChangedEventArgs e)
+        private void RicAutoComplete_TextChanged(object sender, TextChangedEventArgs e)
         {
             // The cell template is set again on every change, so each refreshed suggestion list is
             // drawn with Suggestion_CustomCell.
             this._lstSuggestions.ItemTemplate = new DataTemplate(typeof(Suggestion_CustomCell));
         }
         /// <summary>Busqueda del texto introducido</summary>
-        private void RicAutoComplete_TextChanged(object sender, TextChangedEventArgs e)
+        private void RicAutoComplete_Before_TextChanged(object sender, TextChangedEventArgs e)
         {
             // Type selects which data class answers the search; any value other than these three
             // leaves Suggestions unchanged. Each data object is disposed right after its list is
@@ -74,17 +74,16 @@ namespace Sydanix
                     }
                     break;
                 case "Depto":
-                    using (ClsDepto _Edi = new ClsDepto())
+                    using (ClsDepto _Dep = new ClsDepto())
                     {
                         // Apartment suggestions are narrowed to the building selected in the
                         // referenced box; with no referenced box or no selection there,
-                        // ID_Edificio is left at whatever a new ClsDepto holds, so the search runs
-                        // on the text alone.
+                        // ID_Edificio stays 0, so only apartments with ID_Edificio 0 match.
                         if (AutoCompleteReferenciado != null)
                             if (AutoCompleteReferenciado.SelectedItem != null)
-                                _Edi.ID_Edificio = (AutoCompleteReferenciado.SelectedItem as ClsDataClass).ID.toInt();
-                        _Edi.TextoBusqueda = this.Text;
-                        this.Suggestions = _Edi.GetAutocompleteList();
+                                _Dep.ID_Edificio = (AutoCompleteReferenciado.SelectedItem as ClsDataClass).ID.toInt();
+                        _Dep.TextoBusqueda = this.Text;
+                        this.Suggestions = _Dep.GetAutocompleteList();
                     }
                     break;
             }
