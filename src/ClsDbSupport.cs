@@ -81,24 +81,21 @@ namespace Sydanix
         {
             using (var db = new SQLiteConnection(path, true))
             {
-                var task = db.CreateCommand(_Sentencia, "");
-                return task.ExecuteQuery<T>();
+                var command = db.CreateCommand(_Sentencia, "");
+                return command.ExecuteQuery<T>();
             }
         }
 
         public T GetDato<T>(String _Sentencia)
         {
             var db = new SQLiteAsyncConnection(path, true);
-            var data = db.ExecuteScalarAsync<T>(_Sentencia).Result;
-            return (T)Convert.ChangeType(data, typeof(T));
+            return db.ExecuteScalarAsync<T>(_Sentencia).Result;
         }
 
         public int Execute(string _Sentencia)
         {
             SQLiteAsyncConnection db = new SQLiteAsyncConnection(path, true);
-            var data = db.ExecuteAsync(_Sentencia).Result;
-
-            return data;
+            return db.ExecuteAsync(_Sentencia).Result;
         }
 
         public delegate void OnActualizaBD_Finish_Handler(bool resultado);

@@ -130,7 +130,7 @@ namespace Sydanix
             Device.BeginInvokeOnMainThread(() =>
             {
                 activityLabel.Text = "Actualizando Base de Datos\r\n\r\n";
-                activityLabel.Text += string.Format("Edificios procesados {0:#,###,###,###,##0} de {1:#,###,###,###,##0} ( {2:0.00} % ).", procesados, totales, ((double)procesados / (double)totales * 100).ToString("0.00"));
+                activityLabel.Text += string.Format("Edificios procesados {0:#,###,###,###,##0} de {1:#,###,###,###,##0} ( {2:0.00} % ).", procesados, totales, ((double)procesados / totales * 100).ToString("0.00"));
             });
         }
         private void OSup_OnDeptoProcesado(int procesados, int totales)
@@ -138,7 +138,7 @@ namespace Sydanix
             Device.BeginInvokeOnMainThread(() =>
             {
                 activityLabel.Text = "Actualizando Base de Datos\r\n\r\n";
-                activityLabel.Text += string.Format("Departamentos procesados {0:#,###,###,###,##0} de {1:#,###,###,###,##0} ( {2:0.00} % ).", procesados, totales, ((double)procesados / (double)totales * 100).ToString("0.00"));
+                activityLabel.Text += string.Format("Departamentos procesados {0:#,###,###,###,##0} de {1:#,###,###,###,##0} ( {2:0.00} % ).", procesados, totales, ((double)procesados / totales * 100).ToString("0.00"));
             });
         }
         private void removeActivityIndicator()
