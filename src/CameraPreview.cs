@@ -78,9 +78,9 @@ namespace Sydanix
                 OnFotoTomada(fotoFullPath);
         }
 
-        public void SetRealPixelsPreview(double v2)
+        public void SetRealPixelsPreview(double realPixelsPreview)
         {
-            RealPixelsPreview = (Int32)v2;
+            RealPixelsPreview = (Int32)realPixelsPreview;
             if (OnRealPixelsPreview_Change != null)
                 OnRealPixelsPreview_Change(RealPixelsPreview);
         }

@@ -113,9 +113,9 @@ namespace Sydanix
             return Error == 0;
         }
 
-        public bool SetError(Exception ex, String v)
+        public bool SetError(Exception ex, String _errorDesc)
         {
-            return SetError(1, string.Format("{0} {1}", v, ex.Message));
+            return SetError(1, string.Format("{0} {1}", _errorDesc, ex.Message));
 
         }
 
